@@ -14,7 +14,7 @@ namespace Ozeki {
 			if(a.Length <= 10) {
 				return false;
 			} else {
-				return a.Take(10).ToList().SequenceEqual(GZipHeaderBytes) || a.Take(10).ToList().SequenceEqual(GZipLevel10HeaderBytes);
+				return a.Take(8).SequenceEqual(GZipHeaderBytes.Take(8)) || a.Take(8).SequenceEqual(GZipLevel10HeaderBytes.Take(8));
 			}
 		}
 
@@ -219,7 +219,7 @@ namespace Ozeki {
 			errormessage = "";
 			if(string.IsNullOrEmpty(dirname)) {
 				errormessage = "Cannot create directory, directory name cannot NULL";
-				OzLogger.Log(OzLogger.DefaultLogSource, LogLevel.NORMAL, errormessage);
+				OzLogger.Log(OzLogger.DefaultLogSource, LogLevel.Information, errormessage);
 				return false;
 			}
 
@@ -229,7 +229,7 @@ namespace Ozeki {
 				return true;
 			} catch(Exception ex) {
 				errormessage = "Cannot create directory '" + dirname + "'." + ex.Message;
-				OzLogger.Log(OzLogger.DefaultLogSource, LogLevel.NORMAL, errormessage);
+				OzLogger.Log(OzLogger.DefaultLogSource, LogLevel.Information, errormessage);
 				return false;
 			}
 		}
