@@ -68,11 +68,11 @@ namespace Ozeki {
 		/// Compresses the specified string.
 		/// </summary>
 		/// <param name="str">The string.</param>
-		/// <returns></returns>
+		/// <returns>The compressed bytes as a Base64 string.</returns>
 		public static string CompressToString(string str, Encoding encoding = null) {
 			if(encoding == null) encoding = Encoding.UTF8;
-			byte[] zip = CompressToBytes(str);
-			return encoding.GetString(zip);
+			byte[] zip = CompressToBytes(str, encoding);
+			return Convert.ToBase64String(zip);
 		}
 
 		/// <summary>

@@ -95,6 +95,10 @@ namespace Ozeki
             {
                 separator = "\r\n";
             }
+            else if (this.LogMessage.Contains("\n"))
+            {
+                separator = "\n";
+            }
 
             string[] lines = this.LogMessage.Split(new string[] { separator }, StringSplitOptions.None);
 

@@ -123,40 +123,46 @@ namespace Ozeki
 
         private static void CallLogWrite(OzLogSource sender, OzLogMessage message)
         {
-            if (sender.previousMsg != null)
+            lock (sender)
             {
-                if (message.EqualsMessage(sender.previousMsg))
+                if (sender.previousMsg != null)
                 {
-                    sender._count++;
-                    sender.previousMsg = message;
-                    return;
-                }
-                else
-                {
-                    if (sender._count > 1)
+                    if (message.EqualsMessage(sender.previousMsg))
                     {
-                        sender.previousMsg.LogMessage = string.Concat(new object[] { sender.previousMsg.LogMessage, " (", sender._count.ToString(), " times)" });
-                        CallLog(sender, sender.previousMsg);
-                        sender._count = 0;
-                        sender.previousMsg = null;
+                        sender._count++;
+                        sender.previousMsg = message;
+                        return;
                     }
-                    else if (sender._count == 1)
+                    else
                     {
-                        sender._count = 0;
-                        CallLog(sender.previousMsg.LogSource , sender.previousMsg);
+                        if (sender._count > 1)
+                        {
+                            sender.previousMsg.LogMessage = string.Concat(new object[] { sender.previousMsg.LogMessage, " (", sender._count.ToString(), " times)" });
+                            CallLog(sender, sender.previousMsg);
+                            sender._count = 0;
+                            sender.previousMsg = null;
+                        }
+                        else if (sender._count == 1)
+                        {
+                            sender._count = 0;
+                            CallLog(sender.previousMsg.LogSource , sender.previousMsg);
+                        }
                     }
                 }
+                sender.previousMsg = message;
+                CallLog(sender, message);          
             }
-            sender.previousMsg = message;
-            CallLog(sender, message);          
         }
 
         public static event EventHandler OnReset;
 
         public static void Reset(OzLogSource logSource)
         {
-            logSource.previousMsg = null;
-            logSource._count = 0;
+            lock (logSource)
+            {
+                logSource.previousMsg = null;
+                logSource._count = 0;
+            }
             CallOnReset(logSource);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace Ozeki.Tests {
 
@@ -65,6 +66,19 @@ namespace Ozeki.Tests {
 			Assert.Equal(new[] {
 				"INFO Logger_Repeat: a", "INFO Logger_Repeat: a", "INFO Logger_Repeat: b",
 				"INFO Logger_Repeat: b (2 times)", "INFO Logger_Repeat: c" }, lines);
+
+			// Threads logging to one source at once lose no repeat and pass nothing twice.
+			List<string> parallel = Lines(source, () => {
+				Barrier start = new Barrier(4);
+				List<Thread> threads = Enumerable.Range(0, 4).Select(t => new Thread(() => {
+					start.SignalAndWait();
+					for(int i = 0; i < 10000; i++) OzLogger.Log(source, LogLevel.Information, "d");
+				})).ToList();
+				threads.ForEach(t => t.Start());
+				threads.ForEach(t => t.Join());
+				OzLogger.Log(source, LogLevel.Information, "e");
+			});
+			Assert.Equal(new[] { "INFO Logger_Repeat: d", "INFO Logger_Repeat: d (39999 times)", "INFO Logger_Repeat: e" }, parallel);
 		}
 
 		[Fact]
@@ -149,6 +163,7 @@ namespace Ozeki.Tests {
 
 			OzLogMessage prefixed = new OzLogMessage(source, LogLevel.Information, "pre", "text");
 			Assert.EndsWith(" INFO Format_Job: pre text", prefixed.ToString());
+			Assert.EndsWith(" INFO Format_Job: pre b", new OzLogMessage(source, LogLevel.Information, "pre", "a\nb").ToString());
 			Assert.Equal(prefixed.ToString(), new OzLogFormatter().Format(prefixed));
 			Assert.Equal(first.ToString(), new OzLogFormatter_PlainText().Format(first));
 		}

@@ -64,6 +64,7 @@ namespace Ozeki.Tests {
 			string text = "hello hello hello, árvíztűrő";
 			Assert.Equal(text, OzGZIP.DecompressToBase64(OzGZIP.CompressToBase64(text)));
 			Assert.Equal(text, OzGZIP.DecompressToString(OzGZIP.CompressToBytes(text)));
+			Assert.Equal(Encoding.Unicode.GetBytes(text), OzGZIP.DecompressToBytes(Convert.FromBase64String(OzGZIP.CompressToString(text, Encoding.Unicode))));
 			byte[] raw = Encoding.UTF8.GetBytes(text);
 			Assert.Equal(raw, OzGZIP.DecompressToBytes(OzGZIP.CompressToBytes(raw)));
 
