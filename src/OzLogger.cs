@@ -74,19 +74,19 @@ namespace Ozeki
             else
             {
                 string[] lines = logMessage.Split(_separator);
-                string temp = string.Empty;
+                string line = string.Empty;
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    temp = lines[i].TrimEnd(_trimChars);
+                    line = lines[i].TrimEnd(_trimChars);
                     if (!includeEmptyLines)
                     {
-                        if (!(temp.Length > 0))
+                        if (!(line.Length > 0))
                         {
                             //trim empty lines
                             continue;
                         }
                     }
-                    passToSystemLogger(logSource, level, prefix, temp, i == 0 && ignorePrefixOnFirstLine, includeEmptyLines);
+                    passToSystemLogger(logSource, level, prefix, line, i == 0 && ignorePrefixOnFirstLine, includeEmptyLines);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace Ozeki
                     {
                         if (sender._count > 1)
                         {
-                            sender.previousMsg.LogMessage = string.Concat(new object[] { sender.previousMsg.LogMessage, " (", sender._count.ToString(), " times)" });
+                            sender.previousMsg.LogMessage = sender.previousMsg.LogMessage + " (" + sender._count + " times)";
                             CallLog(sender, sender.previousMsg);
                             sender._count = 0;
                             sender.previousMsg = null;
