@@ -28,19 +28,19 @@ namespace Ozeki {
 		/// <returns>Returns the compress string as a Base64 string</returns>
 		public static string CompressToBase64(string text) {
 			byte[] buffer = Encoding.UTF8.GetBytes(text);
-			byte[] array = null;
+			byte[] compressed = null;
 			using(MemoryStream memoryStream = new MemoryStream()) {
 				using(GZipStream gZipStream = new GZipStream(memoryStream, CompressionMode.Compress, true)) {
 					gZipStream.Write(buffer, 0, buffer.Length);
 				}
-				memoryStream.Position = 0L;
-				array = new byte[(int)memoryStream.Length];
-				memoryStream.Read(array, 0, array.Length);
+				memoryStream.Position = 0;
+				compressed = new byte[(int)memoryStream.Length];
+				memoryStream.Read(compressed, 0, compressed.Length);
 			}
-			byte[] array2 = new byte[array.Length + 4];
-			Buffer.BlockCopy(array, 0, array2, 4, array.Length);
-			Buffer.BlockCopy(BitConverter.GetBytes(buffer.Length), 0, array2, 0, 4);
-			return Convert.ToBase64String(array2);
+			byte[] result = new byte[compressed.Length + 4];
+			Buffer.BlockCopy(compressed, 0, result, 4, compressed.Length);
+			Buffer.BlockCopy(BitConverter.GetBytes(buffer.Length), 0, result, 0, 4);
+			return Convert.ToBase64String(result);
 		}
 
 		/// <summary>
@@ -49,18 +49,18 @@ namespace Ozeki {
 		/// <param name="compressedText">The compressed string we want to uncompress.</param>
 		/// <returns>Returns the unCompress string to Base64</returns>
 		public static string DecompressToBase64(string compressedText) {
-			byte[] array = Convert.FromBase64String(compressedText);
+			byte[] compressed = Convert.FromBase64String(compressedText);
 			using(MemoryStream memoryStream = new MemoryStream()) {
-				int count = BitConverter.ToInt32(array, 0);
-				memoryStream.Write(array, 4, array.Length - 4);
-				byte[] array2 = new byte[count];
-				memoryStream.Position = 0L;
+				int count = BitConverter.ToInt32(compressed, 0);
+				memoryStream.Write(compressed, 4, compressed.Length - 4);
+				byte[] buffer = new byte[count];
+				memoryStream.Position = 0;
 				using(GZipStream gZipStream = new GZipStream(memoryStream, CompressionMode.Decompress)) {
 					int offset = 0;
 					int read;
-					while(offset < array2.Length && (read = gZipStream.Read(array2, offset, array2.Length - offset)) > 0) offset += read;
+					while(offset < buffer.Length && (read = gZipStream.Read(buffer, offset, buffer.Length - offset)) > 0) offset += read;
 				}
-				return Encoding.UTF8.GetString(array2);
+				return Encoding.UTF8.GetString(buffer);
 			}
 		}
 
@@ -128,10 +128,8 @@ namespace Ozeki {
 		/// <param name="gzip">The gzip.</param>
 		/// <returns></returns>
 		public static string DecompressToString(byte[] gzip) {
-			String str = null;
 			byte[] raw = DecompressToBytes(gzip);
-			str = Encoding.UTF8.GetString(raw);
-			return str;
+			return Encoding.UTF8.GetString(raw);
 		}
 
 		/// <summary>
