@@ -227,7 +227,7 @@ namespace Ozeki
 
         public bool EqualsMessage(OzLogMessage obj)
         {
-            return (((this.LogLevel == obj.LogLevel) && (this.LogMessage == obj.LogMessage)) && (this.LogSource == obj.LogSource));
+            return this.LogLevel == obj.LogLevel && this.LogMessage == obj.LogMessage && this.LogSource == obj.LogSource;
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace Ozeki
             {
                 return false;
             }
-            return (this.EqualsMessage(logMsg) && (this.TimeStamp == logMsg.TimeStamp));
+            return this.EqualsMessage(logMsg) && this.TimeStamp == logMsg.TimeStamp;
         }
     }
 }
